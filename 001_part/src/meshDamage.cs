@@ -1,0 +1,92 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class meshDamage : MonoBehaviour
+{
+	public float strength;
+
+	private Transform currentTransform;
+
+	private Mesh mesh;
+
+	private MeshCollider meshCollider;
+
+	private Vector3[] sourceVertices;
+
+	private float boundWidth;
+
+	private Vector3[] vertices;
+
+	public meshDamage()
+	{
+		strength = 0.5f;
+	}
+
+	public virtual void Awake()
+	{
+		// Any strength below 1, including the default 0.5, is raised to 1.
+		if (!(strength >= 1f))
+		{
+			strength = 1f;
+		}
+		currentTransform = gameObject.transform;
+		meshCollider = (MeshCollider)GetComponent(typeof(MeshCollider));
+		MeshFilter meshFilter = (MeshFilter)GetComponent(typeof(MeshFilter));
+		mesh = meshFilter.mesh;
+		vertices = mesh.vertices;
+		sourceVertices = mesh.vertices;
+		Vector3 size = mesh.bounds.size;
+		boundWidth = Mathf.Min(new float[] { size.x, size.y, size.z });
+	}
+
+	public virtual void OnCollisionEnter(Collision collision)
+	{
+		meshDamage meshDamage = this;
+		if (collision.gameObject.tag != "nonDamage")
+		{
+			meshDamage.Damage(collision);
+		}
+	}
+
+	private void Damage(Collision collision)
+	{
+		// Impact is squared speed over 1000, capped at 1. A 5 m/s hit gives exactly 0.025, the
+		// cutoff, so only faster hits dent.
+		float num = Mathf.Min(1f, collision.relativeVelocity.sqrMagnitude / 1000f);
+		float min = 0f;
+		float max = num / 2f;
+		float num2 = UnityEngine.Random.Range(min, max);
+		// num3 is both the squared reach and the largest push. At strength 1 and 20 m/s it is 0.4,
+		// reaching local vertices within about 0.63.
+		float num3 = num / strength;
+		if (!(num <= 0.025f))
+		{
+			int num4 = 0;
+			ContactPoint[] array = collision.contacts;
+			for (int length = array.Length; num4 < length; num4++)
+			{
+				Vector3 point = currentTransform.InverseTransformPoint(array[num4].point);
+				for (int num6 = 0; num6 < vertices.Length; num6++)
+				{
+					float sqrMagnitude = (vertices[num6] - point).sqrMagnitude;
+					if (!(sqrMagnitude > num3))
+					{
+						// The push runs along the contact normal and fades linearly to zero at the
+						// edge of the reach.
+						Vector3 normal = currentTransform.InverseTransformDirection(array[num4].normal * (1f - sqrMagnitude / num3) * num3);
+						vertices[num6] += normal;
+					}
+				}
+			}
+		}
+		// The mesh is written back and its normals recalculated even when no vertex moved.
+		mesh.vertices = vertices;
+		mesh.RecalculateBounds();
+		mesh.RecalculateNormals();
+	}
+
+	public virtual void Main()
+	{
+	}
+}

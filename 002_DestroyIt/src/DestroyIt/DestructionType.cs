@@ -1,0 +1,7 @@
+namespace DestroyIt
+{
+    public enum DestructionType
+    {
+        ParticleEffect
+    }
+}

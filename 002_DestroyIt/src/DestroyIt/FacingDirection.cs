@@ -1,0 +1,11 @@
+namespace DestroyIt
+{
+    public enum FacingDirection
+    {
+        None,
+
+        FollowedObject, 
+
+        FixedPosition
+    }
+}

@@ -1,0 +1,9 @@
+namespace DestroyIt
+{
+    public enum MoveDirection
+    {
+        Up,
+
+        Down
+    }
+}

@@ -1,0 +1,13 @@
+namespace DestroyIt
+{
+    public enum WeaponType
+    {
+        Cannonball,
+
+        Rocket,
+
+        Gun,
+
+        Nuke
+    }
+}

@@ -1,0 +1,11 @@
+namespace UnityStandardAssets.ImageEffects
+{
+    public enum HDRBloomMode
+    {
+        Auto,
+
+        On,
+
+        Off
+    }
+}

@@ -1,0 +1,11 @@
+namespace UnityStandardAssets.ImageEffects
+{
+    public enum LensflareStyle34
+    {
+        Ghosting,
+
+        Anamorphic,
+
+        Combined
+    }
+}

@@ -1,0 +1,9 @@
+namespace UnityStandardAssets.ImageEffects
+{
+    public enum TweakMode34
+    {
+        Basic,
+
+        Complex
+    }
+}
