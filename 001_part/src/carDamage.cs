@@ -47,13 +47,13 @@ public class carDamage : MonoBehaviour
 			ContactPoint[] array = collision.contacts;
 			for (int length = array.Length; num < length; num++)
 			{
-				Vector3 point = collision.contacts[0].point;
+				Vector3 point = array[num].point;
 				Vector3 relativeVelocity = collision.relativeVelocity;
 				Vector3 vector = mainTransform.position - point;
 				// Power is relative speed times how far the contact normal points toward the body
 				// centre. Divided by maxCollPower and clamped: a 25 m/s head-on hit gives 25/50 =
 				// 0.5.
-				float num2 = relativeVelocity.magnitude * Vector3.Dot(collision.contacts[0].normal, vector.normalized);
+				float num2 = relativeVelocity.magnitude * Vector3.Dot(array[num].normal, vector.normalized);
 				OnMeshForce(point, Mathf.Clamp01(num2 / maxCollPower));
 			}
 		}

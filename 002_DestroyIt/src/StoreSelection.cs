@@ -14,7 +14,7 @@ public class StoreSelection : MonoBehaviour {
 
 		// Any failure while setting the camera target is ignored.
 		try{
-			Camera.main.gameObject.GetComponent<SmoothFollow>().target = cars[PlayerPrefs.GetInt("SelectedObject")].transform;
+			Camera.main.gameObject.GetComponent<cameraController>().target = cars[PlayerPrefs.GetInt("SelectedObject")].transform;
 		}
 		catch{
 
