@@ -92,7 +92,7 @@ public static class Commands
 				Host.PressMouse(int.Parse(a[1]));
 				break;
 			case "axis":
-				Host.SetAxis(a[1], F(a[2]));
+				Host.SetAxis(string.Join(" ", a[1..^1]), F(a[^1]));
 				break;
 			case "speed":
 				GameObject.Find(a[1]).GetComponent<Rigidbody>().velocity = V(a, 2);
