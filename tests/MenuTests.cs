@@ -75,6 +75,7 @@ public class MenuTests : Game
 		Start(("SelectionObject2", 1), ("SelectedObject", 2));
 		Run("click StoreButton");
 		Assert.True(Active("StoreCar2"));
+		Assert.Equal("Selected", Text("SelectButtonText"));
 		Run("click NextCar");
 		Assert.Equal("Select", Text("SelectButtonText"));
 		Run("click PreviousCar");
@@ -190,7 +191,8 @@ public class MenuTests : Game
 			"Ad: banner for YOUR_BANNER_AD_UNIT_ID shown",
 			"Ad: banner for YOUR_BANNER_AD_UNIT_ID hidden",
 			"Ad: banner for YOUR_BANNER_AD_UNIT_ID destroyed",
+			"Ad: interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID created",
 			"Ad: interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID requested, none served",
-			"Ad: interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID not loaded, nothing shown" }, lines);
+			"Ad: interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID not shown, none loaded" }, lines);
 	}
 }

@@ -56,6 +56,7 @@ public class UIStore : MonoBehaviour {
         SelectObject(currentObject);
         currentSelection = currentObject;
         SetSelection();
+        RedoUI();
         
 	}
 

@@ -58,6 +58,7 @@ namespace GoogleMobileAds.Api
 		public InterstitialAd(string adUnitId)
 		{
 			this.adUnitId = adUnitId;
+			Debug.Log("Ad: interstitial for " + adUnitId + " created");
 		}
 
 		public void LoadAd(AdRequest request)
@@ -67,12 +68,13 @@ namespace GoogleMobileAds.Api
 
 		public bool IsLoaded()
 		{
+			Debug.Log("Ad: interstitial for " + adUnitId + " is not loaded");
 			return false;
 		}
 
 		public void Show()
 		{
-			Debug.Log("Ad: interstitial for " + adUnitId + " not loaded, nothing shown");
+			Debug.Log("Ad: interstitial for " + adUnitId + " not shown, none loaded");
 		}
 
 		public void Destroy()
