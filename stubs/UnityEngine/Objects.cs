@@ -79,8 +79,6 @@ namespace UnityEngine
 			AddComponent<Transform>();
 		}
 
-		public GameObject gameObject => this;
-
 		public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent == null ? !asset : transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
@@ -157,8 +155,6 @@ namespace UnityEngine
 				Collect(child, found);
 			}
 		}
-
-		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component

@@ -109,15 +109,13 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
-
 		public static Camera main => Host.components.OfType<Camera>().FirstOrDefault(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && c.tag == "MainCamera");
 
-		// Perspective projection to pixels; z is the depth in front of the camera.
+		// Perspective projection with a field of view of 60 degrees, to pixels; z is the depth in front of the camera.
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float h = p.z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f), w = h * Screen.width / Screen.height;
+			float h = p.z * (float)Math.Tan(30f * Mathf.Deg2Rad), w = h * Screen.width / Screen.height;
 			return new Vector3((p.x / w + 1f) / 2f * Screen.width, (p.y / h + 1f) / 2f * Screen.height, p.z);
 		}
 	}
