@@ -41,7 +41,7 @@ namespace UnityEngine
 				o.destroyed = true;
 			}
 			objects.Clear(); components.Clear(); routines.Clear(); destroys.Clear(); levels.Clear(); resources.Clear(); touches.Clear();
-			Input.axes.Clear(); Input.keys.Clear(); Input.buttons.Clear();
+			Input.axes.Clear(); Input.keys.Clear(); Input.buttons.Clear(); Input.pressed.Clear(); Input.pressedButtons.Clear();
 			frameCount = 0; levelToLoad = -1; time = realtime = 0; quit = false;
 			Time.timeScale = 1f; AudioListener.volume = 1f; Application.loadedLevel = 0;
 		}
