@@ -59,11 +59,9 @@ public static class Scenes
 	// The sound buttons swap on click, as their listeners in the editor do.
 	static void SoundButtons(UtilityUI ui, Transform parent)
 	{
-		GameObject off = null;
-		GameObject on = Btn("SoundOnButton", parent, () => ui.SoundOnOff(false)).gameObject;
-		off = Btn("SoundOffButton", parent, () => ui.SoundOnOff(true), () => ui.MenuDisable(off), () => ui.MenuEnable(on)).gameObject;
-		on.GetComponent<Button>().onClick.AddListener(() => ui.MenuDisable(on));
-		on.GetComponent<Button>().onClick.AddListener(() => ui.MenuEnable(off));
+		GameObject on = Btn("SoundOnButton", parent).gameObject, off = Btn("SoundOffButton", parent).gameObject;
+		on.GetComponent<Button>().onClick.AddListener(() => { ui.SoundOnOff(false); ui.MenuDisable(on); ui.MenuEnable(off); });
+		off.GetComponent<Button>().onClick.AddListener(() => { ui.SoundOnOff(true); ui.MenuDisable(off); ui.MenuEnable(on); });
 	}
 
 	static Mesh Box(float x, float y, float z)

@@ -35,7 +35,7 @@ public class ArenaTests : Game
 		Assert.False(Active("MenuIngame") || Active("MobileControls"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID not shown, none loaded", log.ToString());
-		Find<Health>("PlayerCar").ChangeHealth(-100);
+		KillPlayer();
 		Run("frames 1");
 		Assert.False(Active("MenuGameOver"));
 	}
@@ -56,7 +56,7 @@ public class ArenaTests : Game
 	public void ThePlayersDeathLosesAndLaterWinsDoNotCount()
 	{
 		Arena(1);
-		Find<Health>("PlayerCar").ChangeHealth(-100);
+		KillPlayer();
 		Run("frames 1");
 		Assert.True(Active("MenuGameOver"));
 		Assert.False(Active("MenuIngame"));
@@ -70,7 +70,7 @@ public class ArenaTests : Game
 	public void AdPauseEndsAfterFiveSecondsOrOnFocus()
 	{
 		Arena(1);
-		Find<Health>("PlayerCar").ChangeHealth(-100);
+		KillPlayer();
 		Run("frames 249");
 		Assert.Equal(0f, Time.timeScale);
 		Run("frames 2");
@@ -94,7 +94,7 @@ public class ArenaTests : Game
 		Assert.Equal(0, Application.loadedLevel);
 		Utility.instance.LoadLevel(1);
 		Run("frames 2");
-		Find<Health>("PlayerCar").ChangeHealth(-100);
+		KillPlayer();
 		Run("focus", "frames 1", "click ReplayButton", "frames 1");
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.False(Utility.instance.showAdAfterNextLoad);

@@ -44,6 +44,9 @@ public abstract class Game : IDisposable
 
 	protected static bool Active(string name) => GameObject.Find(name) != null;
 
+	/// <summary>The player's car dies, which ends the round as lost.</summary>
+	protected static void KillPlayer() => Find<Health>("PlayerCar").ChangeHealth(-100);
+
 	/// <summary>An object wired the way a level designer attaches it: inactive until wired.</summary>
 	protected static GameObject Part(string name, Transform parent = null)
 	{

@@ -87,7 +87,7 @@ public class MenuTests : Game
 	{
 		Start();
 		Run("click 1", "frames 2");
-		Find<Health>("PlayerCar").ChangeHealth(-100);
+		KillPlayer();
 		Run("focus", "frames 1", "click StoreButton", "frames 2");
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.True(Active("MenuStore"));

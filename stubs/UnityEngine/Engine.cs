@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): time, input, screen, application, saved data, resources and web requests.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -167,7 +168,7 @@ namespace UnityEngine
 
 		// Width and height come from the PNG header.
 		public Texture2D texture => bytes != null && bytes.Length >= 24
-			? new Texture2D((bytes[16] << 24) | (bytes[17] << 16) | (bytes[18] << 8) | bytes[19], (bytes[20] << 24) | (bytes[21] << 16) | (bytes[22] << 8) | bytes[23])
+			? new Texture2D(BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(20)))
 			: new Texture2D(8, 8);
 	}
 

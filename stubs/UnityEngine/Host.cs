@@ -165,18 +165,19 @@ namespace UnityEngine
 					DestroyNow(d.target);
 				}
 			}
-			objects.RemoveAll(g => g.destroyed);
-			components.RemoveAll(c => c.destroyed);
-			if (levelToLoad >= 0)
+			int level = levelToLoad;
+			levelToLoad = -1;
+			if (level >= 0)
 			{
-				int level = levelToLoad;
-				levelToLoad = -1;
-				foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.kept && !g.asset).ToList())
+				foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.kept && !g.asset && !g.destroyed).ToList())
 				{
 					DestroyNow(g);
 				}
-				objects.RemoveAll(g => g.destroyed);
-				components.RemoveAll(c => c.destroyed);
+			}
+			objects.RemoveAll(g => g.destroyed);
+			components.RemoveAll(c => c.destroyed);
+			if (level >= 0)
+			{
 				Application.loadedLevel = level;
 				levels[level].build();
 				Broadcast("OnLevelWasLoaded", level);
