@@ -106,6 +106,13 @@ public static class Commands
 					wheel.rpm = F(a[2]);
 				}
 				break;
+			case "slip":
+				foreach (WheelCollider wheel in GameObject.Find(a[1]).transform.GetComponentsInChildren<WheelCollider>())
+				{
+					wheel.groundHit.forwardSlip = F(a[2]);
+					wheel.groundHit.sidewaysSlip = F(a[3]);
+				}
+				break;
 			case "hit":
 				Collider first = GameObject.Find(a[1]).GetComponent<Collider>(), second = GameObject.Find(a[2]).GetComponent<Collider>();
 				Vector3 normal = (first.transform.position - second.transform.position).normalized;
@@ -165,7 +172,7 @@ public static class Commands
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				object value = f.GetValue(c);
-				Console.WriteLine("  " + c.GetType().Name + "." + f.Name + " = " + (value is Array array ? "[" + string.Join(", ", array.Cast<object>()) + "]" : value));
+				Console.WriteLine("  " + c.GetType().Name + "." + f.Name + " = " + (value is Array array ? "[" + string.Join(", ", array.Cast<object>()) + "]" : value is Mesh mesh ? mesh.vertices.Length + " vertices, " + mesh.triangles.Length / 3 + " triangles, size " + mesh.bounds.size : value));
 			}
 			if (c is Transform t)
 			{

@@ -220,7 +220,7 @@ public static class Scenes
 		for (int i = 1; i <= 2; i++)
 		{
 			GameObject car = Car("AICar" + i, new Vector3(i == 1 ? 12f : -12f, 0.5f, 15f), 180f, bar, smoke, 20, 600f);
-			car.AddComponent<CarAI>();
+			car.AddComponent<CarAI>().maxSteer = 1f;
 			Body(car, new Vector3(0f, 0.3f, 0f), new Vector3(2f, 1f, 4f));
 		}
 

@@ -136,6 +136,7 @@ public class ArenaTests : Game
 		Run("move Cardboard 12 0.5 12", "frames 500");
 		Assert.Equal(CarAI.State.Reversing, Find<CarAI>("AICar1").state);
 		Assert.Equal(-0.75f * 600f * 2.5f, Wheel("AICar1", 2).motorTorque);
+		Assert.InRange(Wheel("AICar2", 0).steerAngle, -Find<carController>("AICar2").maxWheelAngle, Find<carController>("AICar2").maxWheelAngle);
 	}
 
 	[Fact]

@@ -16,8 +16,6 @@ public class skidmarks : MonoBehaviour
 
 	private Vector3[] normals;
 
-	private float[] intensities;
-
 	private int[] lastIndices;
 
 	private int numMarks;
@@ -34,7 +32,6 @@ public class skidmarks : MonoBehaviour
 	{
 		positions = new Vector3[maxMarks];
 		normals = new Vector3[maxMarks];
-		intensities = new float[maxMarks];
 		lastIndices = new int[maxMarks];
 		meshFilter = (MeshFilter)GetComponent(typeof(MeshFilter));
 		meshFilter.mesh = new Mesh();
@@ -48,7 +45,6 @@ public class skidmarks : MonoBehaviour
 		int index = numMarks % maxMarks;
 		positions[index] = pos;
 		normals[index] = normal;
-		intensities[index] = Mathf.Clamp01(intensity);
 		lastIndices[index] = lastIndex;
 		numMarks++;
 		UpdateMesh();
