@@ -34,7 +34,7 @@ public class ArenaTests : Game
 		Assert.True(Active("NextButton"));
 		Assert.False(Active("MenuIngame") || Active("MobileControls"));
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Contains("interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID not shown, none loaded", log.ToString());
+		Assert.DoesNotContain("not shown", log.ToString());
 		KillPlayer();
 		Run("frames 1");
 		Assert.False(Active("MenuGameOver"));
@@ -89,7 +89,6 @@ public class ArenaTests : Game
 		Destroy("AICar2");
 		Run("focus", "click NextButton", "frames 1");
 		Assert.Equal(2, Application.loadedLevel);
-		int before = log.ToString().Split('\n').Count(l => l.Contains("not shown"));
 		Run("frames 1", "click MenuButton", "frames 1");
 		Assert.Equal(0, Application.loadedLevel);
 		Utility.instance.LoadLevel(1);
@@ -98,7 +97,7 @@ public class ArenaTests : Game
 		Run("focus", "frames 1", "click ReplayButton", "frames 1");
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.False(Utility.instance.showAdAfterNextLoad);
-		Assert.Equal(before + 2, log.ToString().Split('\n').Count(l => l.Contains("not shown")));
+		Assert.True(Utility.instance.loading);
 	}
 
 	[Fact]

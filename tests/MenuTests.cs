@@ -27,7 +27,9 @@ public class MenuTests : Game
 		Start(("level", 0));
 		Assert.Equal("locked", Find<Image>("2").sprite.name);
 		Assert.Equal("", Find<Transform>("2").GetChild(0).GetComponent<Text>().text);
-		Run("click 2", "frames 1");
+		Run("click NextPage");
+		Assert.Equal("locked", Find<Image>("3").sprite.name);
+		Run("click 3", "click PreviousPage", "click 2", "frames 1");
 		Assert.Equal(0, Application.loadedLevel);
 		Start(("level", 1));
 		Run("click 2", "frames 1");
@@ -192,7 +194,6 @@ public class MenuTests : Game
 			"Ad: banner for YOUR_BANNER_AD_UNIT_ID hidden",
 			"Ad: banner for YOUR_BANNER_AD_UNIT_ID destroyed",
 			"Ad: interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID created",
-			"Ad: interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID requested, none served",
-			"Ad: interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID not shown, none loaded" }, lines);
+			"Ad: interstitial for YOUR_INTERSTITIAL_AD_UNIT_ID requested, none served" }, lines);
 	}
 }

@@ -69,7 +69,7 @@ public class UILevelSelection : MonoBehaviour {
                 
                 Button btn = levelSelection.AddComponent<Button>();
 
-                if (currentLevel <= levelsUnlocked || currentLevel == 0)
+                if (j <= levelsUnlocked || j == 0)
                 {
                     imageComponent.sprite = levelButtonTextureUnlocked;
 
@@ -96,7 +96,7 @@ public class UILevelSelection : MonoBehaviour {
                 r = text.AddComponent<RectTransform>();
                 text.AddComponent<CanvasRenderer>();
                 UnityEngine.UI.Text textComponent = text.AddComponent<UnityEngine.UI.Text>();
-                if (currentLevel <= levelsUnlocked || currentLevel == 0)
+                if (j <= levelsUnlocked || j == 0)
                     textComponent.text = (currentLevel + 1) + "";
                 textComponent.font = font == null ? Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font : font;
                 textComponent.alignment = TextAnchor.MiddleCenter;

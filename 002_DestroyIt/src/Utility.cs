@@ -65,6 +65,8 @@ public class Utility : MonoBehaviour {
         {
             Time.timeScale = 0;
             t2 = Time.realtimeSinceStartup - t;
+            if (interstitial != null && interstitial.IsLoaded())
+                interstitial.Show();
             if (Time.realtimeSinceStartup - t > 5)
             {
                 loadingAd = false;
@@ -191,7 +193,6 @@ public class Utility : MonoBehaviour {
         else
         {
             LoadInterstitial();
-            interstitial.Show();
         }
     }
 

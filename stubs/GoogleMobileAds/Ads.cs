@@ -1,5 +1,6 @@
-// Stand-in for the AdMob plug-in (GoogleMobileAds.Api): no ad is served here. Each call logs a line with its kind and ad unit id,
-// a request gets no ad back, so IsLoaded stays false and Show shows nothing.
+// Stand-in for the AdMob plug-in (GoogleMobileAds.Api): no ad is served here. Each call but IsLoaded, which the game asks
+// every frame while it waits for an ad, logs a line with its kind and ad unit id; a request gets no ad back, so IsLoaded stays
+// false and Show shows nothing.
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -68,7 +69,6 @@ namespace GoogleMobileAds.Api
 
 		public bool IsLoaded()
 		{
-			Debug.Log("Ad: interstitial for " + adUnitId + " is not loaded");
 			return false;
 		}
 
