@@ -14,7 +14,7 @@ public class autoDestroy : MonoBehaviour
 		time -= Time.deltaTime;
 		// Destruction happens only when time goes below zero; exactly zero survives one more
 		// frame.
-		if (!(time >= 0))
+		if (time < 0)
 		{
 			UnityEngine.Object.Destroy(gameObject);
 		}

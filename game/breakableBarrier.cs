@@ -32,7 +32,7 @@ public class breakableBarrier : MonoBehaviour
 	{
 		// Breaks only when impact speed is above strength. The destroyed flag stops a second
 		// contact from repeating the break.
-		if (!(other.relativeVelocity.magnitude <= strength) && !destroyed)
+		if (other.relativeVelocity.magnitude > strength && !destroyed)
 		{
 			UnityEngine.Object.Destroy(physbox);
 			mainTransform.enabled = false;

@@ -158,23 +158,23 @@ public class breakableCarParts : MonoBehaviour
 		// Only a hit faster than durability counts. Every such hit shows the dented mesh and the
 		// broken window texture, and from the third hit on the bumper is detached as a loose rigid
 		// body.
-		if (text == "frontBumper" && !(other.relativeVelocity.magnitude <= durability) && other.gameObject.tag != "nonDamage")
+		if (text == "frontBumper" && other.relativeVelocity.magnitude > durability && other.gameObject.tag != "nonDamage")
 		{
 			FrontBumperCollisionCount++;
 			FrontBumperTempMesh.mesh = FrontBumperAlternateMesh;
 			windows.GetComponent<Renderer>().material.mainTexture = brokenWindows;
-			if (FrontBumperCollisionCount > 2 && !(other.relativeVelocity.magnitude <= durability))
+			if (FrontBumperCollisionCount > 2 && other.relativeVelocity.magnitude > durability)
 			{
 				FrontBumper.AddComponent<Rigidbody>();
 				FrontBumperTransform.parent = null;
 			}
 		}
 		// Same rule as the front bumper, except the window texture is left unchanged.
-		if (text == "rearBumper" && !(other.relativeVelocity.magnitude <= durability) && other.gameObject.tag != "nonDamage")
+		if (text == "rearBumper" && other.relativeVelocity.magnitude > durability && other.gameObject.tag != "nonDamage")
 		{
 			RearBumperCollisionCount++;
 			RearBumperTempMesh.mesh = RearBumperAlternateMesh;
-			if (RearBumperCollisionCount > 2 && !(other.relativeVelocity.magnitude <= durability))
+			if (RearBumperCollisionCount > 2 && other.relativeVelocity.magnitude > durability)
 			{
 				RearBumper.AddComponent<Rigidbody>();
 				RearBumperTransform.parent = null;
@@ -187,7 +187,7 @@ public class breakableCarParts : MonoBehaviour
 		bool flag = true;
 		// A negative Vertical input lights each brake signal whose rear light is still intact. Any
 		// other input turns both off, broken or not.
-		if (!(Input.GetAxis("Vertical") >= 0))
+		if (Input.GetAxis("Vertical") < 0)
 		{
 			if (!(brakeSignalRightDestroyed == flag))
 			{

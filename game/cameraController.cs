@@ -101,11 +101,11 @@ public class cameraController : MonoBehaviour
 	/// </summary>
 	public static float ClampAngle(float angle, float min, float max)
 	{
-		if (!(angle >= -360))
+		if (angle < -360)
 		{
 			angle += 360;
 		}
-		if (!(angle <= 360))
+		if (angle > 360)
 		{
 			angle -= 360;
 		}

@@ -158,7 +158,7 @@ public class carController : MonoBehaviour
 		{
 			currentWheelAngle = Mathf.SmoothDamp(currentWheelAngle, 0f, ref velocity, 0.1f * Time.timeScale);
 			// Below 3 degrees the wheels snap straight instead of easing on toward zero.
-			if (!(Mathf.Abs(currentWheelAngle) >= 3f))
+			if (Mathf.Abs(currentWheelAngle) < 3f)
 			{
 				currentWheelAngle = 0f;
 			}
@@ -198,11 +198,11 @@ public class carController : MonoBehaviour
 		// Shifts at most one gear per physics tick: up above maxPower, down below minPower. For
 		// example, an average of 500 rpm in a 2.5 gear gives 1250, which shifts up.
 		enginePower = Mathf.Abs(currentRPM * gears[currentGear]);
-		if (!(enginePower <= maxPower) && currentGear < gears.Length - 1)
+		if (enginePower > maxPower && currentGear < gears.Length - 1)
 		{
 			currentGear++;
 		}
-		if (!(enginePower >= minPower) && currentGear > 0)
+		if (enginePower < minPower && currentGear > 0)
 		{
 			currentGear--;
 		}
@@ -239,7 +239,7 @@ public class carController : MonoBehaviour
 				// A skid needs a grounded wheel with sideways slip above 8 or forward slip above
 				// 0.3, both scaled by timeScale. The mark uses the hit from this wheel's last mesh
 				// raycast.
-				if ((!(Mathf.Abs(hit.sidewaysSlip) <= 8f * Time.timeScale) && skid != null && wheels[i].collider.isGrounded) || (!(Mathf.Abs(hit.forwardSlip) <= 0.3f * Time.timeScale) && skid != null && wheels[i].collider.isGrounded))
+				if ((Mathf.Abs(hit.sidewaysSlip) > 8f * Time.timeScale && skid != null && wheels[i].collider.isGrounded) || (Mathf.Abs(hit.forwardSlip) > 0.3f * Time.timeScale && skid != null && wheels[i].collider.isGrounded))
 				{
 					wheels[i].lastSkidmark = skid.AddSkidMark(hitInfo.point, hitInfo.normal, 1f, wheels[i].lastSkidmark);
 					slip = Mathf.Abs(hit.sidewaysSlip) / 70f;

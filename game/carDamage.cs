@@ -41,7 +41,7 @@ public class carDamage : MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		if (!(collision.gameObject.tag == "nonDamage") && collision.contacts.Length > 0)
+		if (collision.gameObject.tag != "nonDamage" && collision.contacts.Length > 0)
 		{
 			int num = 0;
 			ContactPoint[] array = collision.contacts;
@@ -74,7 +74,7 @@ public class carDamage : MonoBehaviour
 			// Only vertices within destroyRange of the hit move, with falloff linear in squared
 			// distance. With range 0.7 and a vertex 0.35 away: 0.1225/0.49 = 0.25, so the push is
 			// force*0.75*maxDamage.
-			if (!(vector3.sqrMagnitude >= sqrDestRange))
+			if (vector3.sqrMagnitude < sqrDestRange)
 			{
 				float num3 = Mathf.Clamp01(vector3.sqrMagnitude / sqrDestRange);
 				float num4 = force * (1f - num3) * maxDamage;

@@ -24,7 +24,7 @@ public class cardboard : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator OnCollisionEnter(Collision other)
 	{
-		if (!(other.relativeVelocity.magnitude <= 10) && !destroyed)
+		if (other.relativeVelocity.magnitude > 10 && !destroyed)
 		{
 			tempMesh.mesh = destroyedMesh;
 			destroyed = true;

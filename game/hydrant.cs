@@ -43,7 +43,7 @@ public class hydrant : MonoBehaviour
 	{
 		// Only a Player-tagged hit faster than 5 frees the hydrant, turning it into a falling
 		// physics body.
-		if (!(other.relativeVelocity.magnitude <= 5) && other.gameObject.tag == "Player" && !destroyed)
+		if (other.relativeVelocity.magnitude > 5 && other.gameObject.tag == "Player" && !destroyed)
 		{
 			mainRigidbody.isKinematic = false;
 			mainRigidbody.useGravity = true;

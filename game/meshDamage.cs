@@ -26,7 +26,7 @@ public class meshDamage : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Any strength below 1, including the default 0.5, is raised to 1.
-		if (!(strength >= 1f))
+		if (strength < 1f)
 		{
 			strength = 1f;
 		}
@@ -60,7 +60,7 @@ public class meshDamage : MonoBehaviour
 		// num3 is both the squared reach and the largest push. At strength 1 and 20 m/s it is 0.4,
 		// reaching local vertices within about 0.63.
 		float num3 = num / strength;
-		if (!(num <= 0.025f))
+		if (num > 0.025f)
 		{
 			int num4 = 0;
 			ContactPoint[] array = collision.contacts;
@@ -70,7 +70,7 @@ public class meshDamage : MonoBehaviour
 				for (int num6 = 0; num6 < vertices.Length; num6++)
 				{
 					float sqrMagnitude = (vertices[num6] - point).sqrMagnitude;
-					if (!(sqrMagnitude > num3))
+					if (sqrMagnitude <= num3)
 					{
 						// The push runs along the contact normal and fades linearly to zero at the
 						// edge of the reach.

@@ -18,7 +18,7 @@ public class signals : MonoBehaviour
 	{
 		// Lights both brake signals whenever Vertical input is negative; the lights' condition is
 		// never checked.
-		if (!(Input.GetAxis("Vertical") >= 0))
+		if (Input.GetAxis("Vertical") < 0)
 		{
 			brakeSignalRight.SetActive(true);
 			brakeSignalLeft.SetActive(true);
