@@ -184,16 +184,15 @@ public class breakableCarParts : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		// A negative Vertical input lights each brake signal whose rear light is still intact. Any
 		// other input turns both off, broken or not.
 		if (Input.GetAxis("Vertical") < 0)
 		{
-			if (!(brakeSignalRightDestroyed == flag))
+			if (!brakeSignalRightDestroyed)
 			{
 				brakeSignalRight.SetActive(true);
 			}
-			if (!(brakeSignalLeftDestroyed == flag))
+			if (!brakeSignalLeftDestroyed)
 			{
 				brakeSignalLeft.SetActive(true);
 			}

@@ -88,9 +88,8 @@ public class cameraController : MonoBehaviour
 		Quaternion quaternion2 = Quaternion.Euler(0f, y3, 0f);
 		transform.position = target.position;
 		transform.position = transform.position - quaternion2 * Vector3.forward * distance;
-		float y4 = num2;
 		Vector3 position = transform.position;
-		position.y = y4;
+		position.y = num2;
 		transform.position = position;
 		transform.LookAt(target);
 	}

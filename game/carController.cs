@@ -23,8 +23,7 @@ public class Wheels
 
 	public Wheels()
 	{
-		float num = -1f;
-		lastSkidmark = (int)num;
+		lastSkidmark = -1;
 	}
 }
 
@@ -125,10 +124,8 @@ public class carController : MonoBehaviour
 		// Only y and z of the centre of mass are overridden; x keeps the value the Rigidbody
 		// computed.
 		centerOfMass.y = -0.6f;
+		centerOfMass.z = 0.2f;
 		GetComponent<Rigidbody>().centerOfMass = centerOfMass;
-		Vector3 centerOfMass2 = GetComponent<Rigidbody>().centerOfMass;
-		centerOfMass2.z = 0.2f;
-		GetComponent<Rigidbody>().centerOfMass = centerOfMass2;
 		// At least one wheel must be a drive wheel, because this count divides the summed RPM in
 		// FixedUpdate.
 		for (int num = 0; num < wheels.Length; num++)
@@ -179,7 +176,7 @@ public class carController : MonoBehaviour
 			// opposes the current spin and the wheel brakes. Zero gas or zero rpm gives NaN, which
 			// never compares equal, so no brake is applied.
 			float num6 = gas / Mathf.Abs(gas);
-			float num7 = (0f - wheels[i].collider.rpm) / Mathf.Abs(wheels[i].collider.rpm);
+			float num7 = -wheels[i].collider.rpm / Mathf.Abs(wheels[i].collider.rpm);
 			if (num6 == num7)
 			{
 				wheels[i].collider.brakeTorque = breakPower;
@@ -231,9 +228,8 @@ public class carController : MonoBehaviour
 					}
 					wheelTransform.rotation = wheels[i].collider.transform.rotation * Quaternion.Euler(wheels[i].rotationValue, wheels[i].collider.steerAngle, 0f);
 				}
-				Wheels obj = wheels[i];
 				// rpm times 6 converts revolutions per minute into degrees per second (360 / 60).
-				obj.rotationValue = obj.rotationValue + wheels[i].collider.rpm * 6 * Time.deltaTime;
+				wheels[i].rotationValue += wheels[i].collider.rpm * 6 * Time.deltaTime;
 				WheelHit hit = default(WheelHit);
 				wheels[i].collider.GetGroundHit(out hit);
 				// A skid needs a grounded wheel with sideways slip above 8 or forward slip above

@@ -53,11 +53,10 @@ public class hydrant : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		// While the hydrant is destroyed, a Player collider within 100 units straight above the
 		// outlet switches the spray to pressure mode. A hit on anything else changes nothing, and
 		// a clear ray returns it to normal spray.
-		if (destroyed == flag)
+		if (destroyed)
 		{
 			FountainOn();
 			RaycastHit hitInfo;
@@ -96,14 +95,11 @@ public class hydrant : MonoBehaviour
 
 	public virtual void FountainPressure()
 	{
-		bool flag = true;
 		// Update sets blockedFountain just before calling, so this runs on every blocked frame. It
 		// pushes physbox along its local y by pressurePower.
-		if (blockedFountain == flag)
+		if (blockedFountain)
 		{
-			float x = 0f;
-			float y = pressurePower;
-			physbox.GetComponent<ConstantForce>().relativeForce = new Vector3(x, y, 0f);
+			physbox.GetComponent<ConstantForce>().relativeForce = new Vector3(0f, pressurePower, 0f);
 			waterPressure.GetComponent<ParticleEmitter>().localVelocity = new Vector3(0f, 1f, 0f);
 			waterSplashTop.GetComponent<ParticleEmitter>().emit = false;
 			waterSplashDown.GetComponent<ParticleEmitter>().localVelocity = new Vector3(0f, 1f, 0f);
@@ -114,10 +110,9 @@ public class hydrant : MonoBehaviour
 
 	public virtual void FountainNormal()
 	{
-		bool flag = true;
 		// Update sets normalFountain only after calling, so the reset first takes effect on the
 		// second clear frame in a row.
-		if (normalFountain == flag)
+		if (normalFountain)
 		{
 			physbox.GetComponent<ConstantForce>().relativeForce = new Vector3(0f, 0f, 0f);
 			physbox.transform.localPosition = new Vector3(0f, -3f, 0f);
@@ -130,8 +125,7 @@ public class hydrant : MonoBehaviour
 
 	public virtual IEnumerator DisableFountainWithDelay()
 	{
-		bool flag = true;
-		if (destroyed == flag)
+		if (destroyed)
 		{
 			// duration is in seconds. The pressure jet stops first and the rest follows 0.5
 			// seconds later.

@@ -37,15 +37,14 @@ public class meshDamage : MonoBehaviour
 		vertices = mesh.vertices;
 		sourceVertices = mesh.vertices;
 		Vector3 size = mesh.bounds.size;
-		boundWidth = Mathf.Min(new float[] { size.x, size.y, size.z });
+		boundWidth = Mathf.Min(size.x, size.y, size.z);
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		meshDamage meshDamage = this;
 		if (collision.gameObject.tag != "nonDamage")
 		{
-			meshDamage.Damage(collision);
+			Damage(collision);
 		}
 	}
 
@@ -54,9 +53,7 @@ public class meshDamage : MonoBehaviour
 		// Impact is squared speed over 1000, capped at 1. A 5 m/s hit gives exactly 0.025, the
 		// cutoff, so only faster hits dent.
 		float num = Mathf.Min(1f, collision.relativeVelocity.sqrMagnitude / 1000f);
-		float min = 0f;
-		float max = num / 2f;
-		float num2 = UnityEngine.Random.Range(min, max);
+		float num2 = UnityEngine.Random.Range(0f, num / 2f);
 		// num3 is both the squared reach and the largest push. At strength 1 and 20 m/s it is 0.4,
 		// reaching local vertices within about 0.63.
 		float num3 = num / strength;
