@@ -12,7 +12,7 @@ public class breakableBarrier : MonoBehaviour
 
 	public bool destroyed;
 
-	private MeshRenderer mainTransform;
+	private MeshRenderer mainRenderer;
 
 	private Transform part1Transform;
 
@@ -22,7 +22,7 @@ public class breakableBarrier : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		mainTransform = (MeshRenderer)GetComponent<Renderer>();
+		mainRenderer = (MeshRenderer)GetComponent<Renderer>();
 		part1Transform = Part1.transform;
 		part2Transform = Part2.transform;
 		physbox = gameObject.GetComponent<Collider>();
@@ -35,7 +35,7 @@ public class breakableBarrier : MonoBehaviour
 		if (other.relativeVelocity.magnitude > strength && !destroyed)
 		{
 			UnityEngine.Object.Destroy(physbox);
-			mainTransform.enabled = false;
+			mainRenderer.enabled = false;
 			Part1.SetActive(true);
 			Part2.SetActive(true);
 			// The pieces are unparented before Destroy so they stay in the scene after this object

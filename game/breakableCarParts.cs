@@ -101,55 +101,53 @@ public class breakableCarParts : MonoBehaviour
 	public virtual void OnCollisionEnter(Collision other)
 	{
 		ContactPoint contactPoint = default(ContactPoint);
-		string text = default(string);
-		int num = 0;
-		ContactPoint[] array = other.contacts;
-		for (int length = array.Length; num < length; num++)
+		string colliderName = null;
+		for (int i = 0; i < other.contacts.Length; i++)
 		{
 			// Every pass reads contacts[0], so only the first contact's collider name and point
 			// are used, however many contacts there are.
-			text = other.contacts[0].thisCollider.name;
+			colliderName = other.contacts[0].thisCollider.name;
 			contactPoint = other.contacts[0];
 		}
 		Quaternion rotation = Quaternion.FromToRotation(Vector3.up, contactPoint.normal);
 		Vector3 point = contactPoint.point;
 		// Hits on the four wheel colliders, and hits from objects tagged nonDamage, spawn no
 		// explosion effect.
-		if (text != "WheelsFL" && text != "WheelsFR" && text != "WheelsRL" && text != "WheelsRR" && other.gameObject.tag != "nonDamage")
+		if (colliderName != "WheelsFL" && colliderName != "WheelsFR" && colliderName != "WheelsRL" && colliderName != "WheelsRR" && other.gameObject.tag != "nonDamage")
 		{
 			UnityEngine.Object.Instantiate(explosionPrefab, point, rotation);
 		}
-		if (text == "mirrorRight")
+		if (colliderName == "mirrorRight")
 		{
 			// The mirror gets its own Rigidbody and is detached, so it falls away under physics.
 			RightMirror.AddComponent<Rigidbody>();
 			RightMirrorTransform.parent = null;
 		}
-		if (text == "mirrorLeft")
+		if (colliderName == "mirrorLeft")
 		{
 			LeftMirror.AddComponent<Rigidbody>();
 			LeftMirrorTransform.parent = null;
 		}
-		if (text == "headlightRight")
+		if (colliderName == "headlightRight")
 		{
 			// The light is hidden, and its collider becomes a trigger so nothing bumps into it any
 			// more.
 			RightHeadLightRenderer.enabled = false;
 			RightHeadLightPhysbox.isTrigger = true;
 		}
-		if (text == "headlightLeft")
+		if (colliderName == "headlightLeft")
 		{
 			LeftHeadLightRenderer.enabled = false;
 			LeftHeadLightPhysbox.isTrigger = true;
 		}
-		if (text == "rearlightRight")
+		if (colliderName == "rearlightRight")
 		{
 			RightRearLightRenderer.enabled = false;
 			RightRearLightPhysbox.isTrigger = true;
 			// Flags this side so Update never switches its brake signal on again.
 			brakeSignalRightDestroyed = true;
 		}
-		if (text == "rearlightLeft")
+		if (colliderName == "rearlightLeft")
 		{
 			LeftRearLightRenderer.enabled = false;
 			LeftRearLightPhysbox.isTrigger = true;
@@ -158,7 +156,7 @@ public class breakableCarParts : MonoBehaviour
 		// Only a hit faster than durability counts. Every such hit shows the dented mesh and the
 		// broken window texture, and from the third hit on the bumper is detached as a loose rigid
 		// body.
-		if (text == "frontBumper" && other.relativeVelocity.magnitude > durability && other.gameObject.tag != "nonDamage")
+		if (colliderName == "frontBumper" && other.relativeVelocity.magnitude > durability && other.gameObject.tag != "nonDamage")
 		{
 			FrontBumperCollisionCount++;
 			FrontBumperTempMesh.mesh = FrontBumperAlternateMesh;
@@ -170,7 +168,7 @@ public class breakableCarParts : MonoBehaviour
 			}
 		}
 		// Same rule as the front bumper, except the window texture is left unchanged.
-		if (text == "rearBumper" && other.relativeVelocity.magnitude > durability && other.gameObject.tag != "nonDamage")
+		if (colliderName == "rearBumper" && other.relativeVelocity.magnitude > durability && other.gameObject.tag != "nonDamage")
 		{
 			RearBumperCollisionCount++;
 			RearBumperTempMesh.mesh = RearBumperAlternateMesh;

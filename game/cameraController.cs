@@ -71,25 +71,25 @@ public class cameraController : MonoBehaviour
 			x += Input.GetAxis("Mouse X") * xSpeed * 0.02f;
 			y -= Input.GetAxis("Mouse Y") * ySpeed * 0.02f;
 			y = ClampAngle(y, yMinLimit, yMaxLimit);
-			Quaternion quaternion = Quaternion.Euler(y, x, 0f);
-			Vector3 vector = quaternion * new Vector3(0f, 0f, -distance) + target.position;
-			transform.rotation = quaternion;
-			transform.position = vector;
+			Quaternion rotation = Quaternion.Euler(y, x, 0f);
+			Vector3 orbitPosition = rotation * new Vector3(0f, 0f, -distance) + target.position;
+			transform.rotation = rotation;
+			transform.position = orbitPosition;
 			return;
 		}
-		float y2 = target.eulerAngles.y;
-		float num = target.position.y + height;
-		float y3 = transform.eulerAngles.y;
-		float num2 = transform.position.y;
+		float wantedRotationAngle = target.eulerAngles.y;
+		float wantedHeight = target.position.y + height;
+		float currentRotationAngle = transform.eulerAngles.y;
+		float currentHeight = transform.position.y;
 		// Yaw and height ease toward the target by damping times deltaTime each frame. Pitch is
 		// left to LookAt.
-		y3 = Mathf.LerpAngle(y3, y2, rotationDamping * Time.deltaTime);
-		num2 = Mathf.Lerp(num2, num, heightDamping * Time.deltaTime);
-		Quaternion quaternion2 = Quaternion.Euler(0f, y3, 0f);
+		currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping * Time.deltaTime);
+		currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
+		Quaternion currentRotation = Quaternion.Euler(0f, currentRotationAngle, 0f);
 		transform.position = target.position;
-		transform.position = transform.position - quaternion2 * Vector3.forward * distance;
+		transform.position = transform.position - currentRotation * Vector3.forward * distance;
 		Vector3 position = transform.position;
-		position.y = num2;
+		position.y = currentHeight;
 		transform.position = position;
 		transform.LookAt(target);
 	}

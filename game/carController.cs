@@ -104,13 +104,13 @@ public class carController : MonoBehaviour
 		gas = side = 0f;
 		brake = false;
 		UnityEngine.Object.Destroy(this);
-		for (int num2 = 0; num2 < wheels.Length; num2++)
+		for (int i = 0; i < wheels.Length; i++)
 		{
-			wheels[num2].collider.motorTorque = 0f;
-			wheels[num2].collider.brakeTorque = 100f;
-			if (wheels[num2].steerWheel)
+			wheels[i].collider.motorTorque = 0f;
+			wheels[i].collider.brakeTorque = 100f;
+			if (wheels[i].steerWheel)
 			{
-				wheels[num2].collider.steerAngle = 0f;
+				wheels[i].collider.steerAngle = 0f;
 			}
 		}
 		destroyed = true;
@@ -128,9 +128,9 @@ public class carController : MonoBehaviour
 		GetComponent<Rigidbody>().centerOfMass = centerOfMass;
 		// At least one wheel must be a drive wheel, because this count divides the summed RPM in
 		// FixedUpdate.
-		for (int num = 0; num < wheels.Length; num++)
+		for (int i = 0; i < wheels.Length; i++)
 		{
-			if (wheels[num].driveWheel)
+			if (wheels[i].driveWheel)
 			{
 				driveWheels++;
 			}
@@ -144,12 +144,12 @@ public class carController : MonoBehaviour
 		{
 			return;
 		}
-		float num = GetComponent<Rigidbody>().velocity.magnitude;
+		float speed = GetComponent<Rigidbody>().velocity.magnitude;
 		if (side != 0f)
 		{
 			// Steering lock shrinks with speed. At 40 m/s the target is 25 - 25*40/100 = 15
 			// degrees, and it reaches zero at 100 m/s.
-			currentWheelAngle = Mathf.SmoothDamp(currentWheelAngle, (maxWheelAngle - maxWheelAngle * num / 100f) * side, ref velocity, 0.1f * Time.timeScale);
+			currentWheelAngle = Mathf.SmoothDamp(currentWheelAngle, (maxWheelAngle - maxWheelAngle * speed / 100f) * side, ref velocity, 0.1f * Time.timeScale);
 		}
 		else
 		{
@@ -175,9 +175,9 @@ public class carController : MonoBehaviour
 			// These are the signs of gas and of the negated wheel RPM. When they match, the input
 			// opposes the current spin and the wheel brakes. Zero gas or zero rpm gives NaN, which
 			// never compares equal, so no brake is applied.
-			float num6 = gas / Mathf.Abs(gas);
-			float num7 = -wheels[i].collider.rpm / Mathf.Abs(wheels[i].collider.rpm);
-			if (num6 == num7)
+			float gasSign = gas / Mathf.Abs(gas);
+			float reverseSpinSign = -wheels[i].collider.rpm / Mathf.Abs(wheels[i].collider.rpm);
+			if (gasSign == reverseSpinSign)
 			{
 				wheels[i].collider.brakeTorque = breakPower;
 			}
@@ -215,16 +215,16 @@ public class carController : MonoBehaviour
 				for (int j = 0; j < wheels[i].wheelPref.Length; j++)
 				{
 					Transform wheelTransform = wheels[i].wheelPref[j];
-					Vector3 vector = wheels[i].collider.transform.TransformPoint(wheels[i].collider.center);
+					Vector3 wheelCenter = wheels[i].collider.transform.TransformPoint(wheels[i].collider.center);
 					// The wheel mesh sits one radius above the ground hit. When airborne it hangs
 					// at full suspension travel.
-					if (Physics.Raycast(vector, -wheels[i].collider.transform.up, out hitInfo, wheels[i].collider.suspensionDistance + wheels[i].collider.radius))
+					if (Physics.Raycast(wheelCenter, -wheels[i].collider.transform.up, out hitInfo, wheels[i].collider.suspensionDistance + wheels[i].collider.radius))
 					{
 						wheelTransform.position = hitInfo.point + wheels[i].collider.transform.up * wheels[i].collider.radius;
 					}
 					else
 					{
-						wheelTransform.position = vector - wheels[i].collider.transform.up * wheels[i].collider.suspensionDistance;
+						wheelTransform.position = wheelCenter - wheels[i].collider.transform.up * wheels[i].collider.suspensionDistance;
 					}
 					wheelTransform.rotation = wheels[i].collider.transform.rotation * Quaternion.Euler(wheels[i].rotationValue, wheels[i].collider.steerAngle, 0f);
 				}

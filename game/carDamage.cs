@@ -18,7 +18,7 @@ public class carDamage : MonoBehaviour
 
 	private Transform mainTransform;
 
-	private Mesh meshFilter;
+	private Mesh mesh;
 
 	private Vector3[] baseVertices;
 
@@ -32,29 +32,27 @@ public class carDamage : MonoBehaviour
 
 	public virtual void Start()
 	{
-		meshFilter = mainMesh.mesh;
+		mesh = mainMesh.mesh;
 		sqrDestRange = destroyRange * destroyRange;
 		mainTransform = gameObject.transform;
 		// This array is deformed in place and written back, so dents accumulate across hits.
-		baseVertices = meshFilter.vertices;
+		baseVertices = mesh.vertices;
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
 		if (collision.gameObject.tag != "nonDamage" && collision.contacts.Length > 0)
 		{
-			int num = 0;
-			ContactPoint[] array = collision.contacts;
-			for (int length = array.Length; num < length; num++)
+			foreach (ContactPoint contact in collision.contacts)
 			{
-				Vector3 point = array[num].point;
+				Vector3 point = contact.point;
 				Vector3 relativeVelocity = collision.relativeVelocity;
-				Vector3 vector = mainTransform.position - point;
+				Vector3 toCentre = mainTransform.position - point;
 				// Power is relative speed times how far the contact normal points toward the body
 				// centre. Divided by maxCollPower and clamped: a 25 m/s head-on hit gives 25/50 =
 				// 0.5.
-				float num2 = relativeVelocity.magnitude * Vector3.Dot(array[num].normal, vector.normalized);
-				OnMeshForce(point, Mathf.Clamp01(num2 / maxCollPower));
+				float power = relativeVelocity.magnitude * Vector3.Dot(contact.normal, toCentre.normalized);
+				OnMeshForce(point, Mathf.Clamp01(power / maxCollPower));
 			}
 		}
 	}
@@ -62,31 +60,28 @@ public class carDamage : MonoBehaviour
 	public virtual void OnMeshForce(Vector3 originPos, float force)
 	{
 		force = Mathf.Clamp01(force);
-		int num = 0;
-		int num2 = baseVertices.Length;
-		while (num < num2)
+		for (int i = 0; i < baseVertices.Length; i++)
 		{
-			Vector3 vector = Vector3.Scale(baseVertices[num], mainTransform.localScale);
-			Vector3 vector2 = mainTransform.transform.position + mainTransform.transform.rotation * vector;
-			Vector3 vector3 = vector2 - originPos;
-			Vector3 vector4 = mainTransform.position - vector2;
-			vector4.y = 0f;
+			Vector3 scaledVertex = Vector3.Scale(baseVertices[i], mainTransform.localScale);
+			Vector3 worldVertex = mainTransform.position + mainTransform.rotation * scaledVertex;
+			Vector3 fromHit = worldVertex - originPos;
+			Vector3 toCentre = mainTransform.position - worldVertex;
+			toCentre.y = 0f;
 			// Only vertices within destroyRange of the hit move, with falloff linear in squared
 			// distance. With range 0.7 and a vertex 0.35 away: 0.1225/0.49 = 0.25, so the push is
 			// force*0.75*maxDamage.
-			if (vector3.sqrMagnitude < sqrDestRange)
+			if (fromHit.sqrMagnitude < sqrDestRange)
 			{
-				float num3 = Mathf.Clamp01(vector3.sqrMagnitude / sqrDestRange);
-				float num4 = force * (1f - num3) * maxDamage;
+				float falloff = Mathf.Clamp01(fromHit.sqrMagnitude / sqrDestRange);
+				float push = force * (1f - falloff) * maxDamage;
 				// The direction is 95% of the way from pointing away from the hit to pointing at
 				// the body's horizontal centre, so dents press inward.
-				Vector3 vector5 = Vector3.Slerp(vector3, vector4, dirManipulator).normalized * num4;
-				baseVertices[num] += Quaternion.Inverse(mainTransform.rotation) * vector5;
+				Vector3 offset = Vector3.Slerp(fromHit, toCentre, dirManipulator).normalized * push;
+				baseVertices[i] += Quaternion.Inverse(mainTransform.rotation) * offset;
 			}
-			num++;
 		}
-		meshFilter.vertices = baseVertices;
-		meshFilter.RecalculateBounds();
+		mesh.vertices = baseVertices;
+		mesh.RecalculateBounds();
 	}
 
 	public virtual void Main()

@@ -31,12 +31,12 @@ public class hydrant : MonoBehaviour
 
 	private Rigidbody mainRigidbody;
 
-	private Transform mainTransform;
+	private Transform fountainTransform;
 
 	public virtual void Awake()
 	{
 		mainRigidbody = GetComponent<Rigidbody>();
-		mainTransform = fountainPosition.transform;
+		fountainTransform = fountainPosition.transform;
 	}
 
 	public virtual void OnCollisionEnter(Collision other)
@@ -60,7 +60,7 @@ public class hydrant : MonoBehaviour
 		{
 			FountainOn();
 			RaycastHit hitInfo;
-			if (Physics.Raycast(mainTransform.position, Vector3.up, out hitInfo, 100f))
+			if (Physics.Raycast(fountainTransform.position, Vector3.up, out hitInfo, 100f))
 			{
 				if (hitInfo.collider.tag == "Player")
 				{

@@ -52,27 +52,25 @@ public class meshDamage : MonoBehaviour
 	{
 		// Impact is squared speed over 1000, capped at 1. A 5 m/s hit gives exactly 0.025, the
 		// cutoff, so only faster hits dent.
-		float num = Mathf.Min(1f, collision.relativeVelocity.sqrMagnitude / 1000f);
-		float num2 = UnityEngine.Random.Range(0f, num / 2f);
-		// num3 is both the squared reach and the largest push. At strength 1 and 20 m/s it is 0.4,
-		// reaching local vertices within about 0.63.
-		float num3 = num / strength;
-		if (num > 0.025f)
+		float impact = Mathf.Min(1f, collision.relativeVelocity.sqrMagnitude / 1000f);
+		float randomImpact = UnityEngine.Random.Range(0f, impact / 2f);
+		// reach is both the largest squared distance and the largest push. At strength 1 and 20 m/s
+		// it is 0.4, reaching local vertices within about 0.63.
+		float reach = impact / strength;
+		if (impact > 0.025f)
 		{
-			int num4 = 0;
-			ContactPoint[] array = collision.contacts;
-			for (int length = array.Length; num4 < length; num4++)
+			foreach (ContactPoint contact in collision.contacts)
 			{
-				Vector3 point = currentTransform.InverseTransformPoint(array[num4].point);
-				for (int num6 = 0; num6 < vertices.Length; num6++)
+				Vector3 point = currentTransform.InverseTransformPoint(contact.point);
+				for (int i = 0; i < vertices.Length; i++)
 				{
-					float sqrMagnitude = (vertices[num6] - point).sqrMagnitude;
-					if (sqrMagnitude <= num3)
+					float sqrMagnitude = (vertices[i] - point).sqrMagnitude;
+					if (sqrMagnitude <= reach)
 					{
 						// The push runs along the contact normal and fades linearly to zero at the
 						// edge of the reach.
-						Vector3 normal = currentTransform.InverseTransformDirection(array[num4].normal * (1f - sqrMagnitude / num3) * num3);
-						vertices[num6] += normal;
+						Vector3 offset = currentTransform.InverseTransformDirection(contact.normal * (1f - sqrMagnitude / reach) * reach);
+						vertices[i] += offset;
 					}
 				}
 			}
