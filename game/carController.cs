@@ -38,7 +38,7 @@ public class carController : MonoBehaviour
 
 	private float currentWheelAngle;
 
-	private float velocity;
+	private float wheelAngleVelocity;
 
 	public float power;
 
@@ -149,11 +149,11 @@ public class carController : MonoBehaviour
 		{
 			// Steering lock shrinks with speed. At 40 m/s the target is 25 - 25*40/100 = 15
 			// degrees, and it reaches zero at 100 m/s.
-			currentWheelAngle = Mathf.SmoothDamp(currentWheelAngle, (maxWheelAngle - maxWheelAngle * speed / 100f) * side, ref velocity, 0.1f * Time.timeScale);
+			currentWheelAngle = Mathf.SmoothDamp(currentWheelAngle, (maxWheelAngle - maxWheelAngle * speed / 100f) * side, ref wheelAngleVelocity, 0.1f * Time.timeScale);
 		}
 		else
 		{
-			currentWheelAngle = Mathf.SmoothDamp(currentWheelAngle, 0f, ref velocity, 0.1f * Time.timeScale);
+			currentWheelAngle = Mathf.SmoothDamp(currentWheelAngle, 0f, ref wheelAngleVelocity, 0.1f * Time.timeScale);
 			// Below 3 degrees the wheels snap straight instead of easing on toward zero.
 			if (Mathf.Abs(currentWheelAngle) < 3f)
 			{
